@@ -82,13 +82,11 @@ public class MainMenus : MonoBehaviour
 
            
             GameContants.coinsInHand = PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.COINS_IN_HAND, 0);
-            // The coin text is only set on this first load; on later visits it keeps the scene's
-            // default text.
-            cointInHandTxt.text = "" + GameContants.coinsInHand;
 
             PlayerPrefs.Save();
         }
         else { }
+        cointInHandTxt.text = "" + GameContants.coinsInHand;
 
         // The level browser opens on the highest unlocked level, which also indexes levelSprites,
         // so UnlockedLevel must stay below that array's length.
@@ -239,15 +237,16 @@ public class MainMenus : MonoBehaviour
             int cost = int.Parse(GameContants.vehiclePrices[GameContants.currentVehicle].Replace(",", ""));
             if (cost <= GameContants.coinsInHand)
             {
-                // Coins are saved straight away, but the unlock flag is only set in memory here;
-                // Start reads it back from the UNLOCK_VEHICLE keys.
+                // Coins and the unlock are saved straight away; Start reads the unlock back from the
+                // UNLOCK_VEHICLE keys.
                 GameContants.coinsInHand -= cost;
                 PlayerPrefs.SetInt("" + GameContants.PlayPrefNames.COINS_IN_HAND, GameContants.coinsInHand);
+                PlayerPrefs.SetInt("" + GameContants.PlayPrefNames.UNLOCK_VEHICLE + GameContants.currentVehicle, 1);
                 PlayerPrefs.Save();
 
                 GameContants.UnlockedVehiclesStatus[GameContants.currentVehicle] = true;
 
-                coinsRequiredForBuyVehicle.text = GameContants.coinsInHand + "";
+                cointInHandTxt.text = GameContants.coinsInHand + "";
                 vehicleLock.SetActive(false);
                 coinsRequiredForBuyVehicle.transform.parent.gameObject.SetActive(false);
 
@@ -370,8 +369,8 @@ public class MainMenus : MonoBehaviour
     public void MusicOnOffBTN(bool isToggleRequrired)
     {
         SoundManager.Instance.PlaySound(0);
-        // With no toggle the index is -1, and both branches index the sprite array with it.
-        int vol = isToggleRequrired ? SoundManager.Instance.ToggleMusicVolum() : -1;
+        // With no toggle the button shows the current state.
+        int vol = isToggleRequrired ? SoundManager.Instance.ToggleMusicVolum() : SoundManager.Instance.MusicVolum;
         if (vol >= 0) {
             musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[vol];
         } else {
@@ -382,7 +381,7 @@ public class MainMenus : MonoBehaviour
     public void SoundOnOffBTN(bool isToggleRequrired)
     {
         SoundManager.Instance.PlaySound(0);
-        int vol = isToggleRequrired ? SoundManager.Instance.ToggleSoundVolum() : -1;
+        int vol = isToggleRequrired ? SoundManager.Instance.ToggleSoundVolum() : SoundManager.Instance.SoundVolum;
         if (vol >= 0) {
             soundBTN.GetComponent<Image>().sprite = soundOfOnSprites[vol];
         } else {

@@ -21,10 +21,9 @@ public class MyTrafficController : MonoBehaviour {
 
     void Start()
     {
-        StartCoroutine(ManageFootPathTraffic());
-        // The coroutine runs until its first yield before this line, so footPathDelay is set
-        // before it is first used.
+        // Set before the first pass, which runs until its first yield inside StartCoroutine.
         footPathDelay = new WaitForSeconds(DelayForFootPathTraffic);
+        StartCoroutine(ManageFootPathTraffic());
     }
 
     IEnumerator ManageFootPathTraffic()

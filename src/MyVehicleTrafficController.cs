@@ -20,8 +20,8 @@ public class MyVehicleTrafficController : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(ManageFootPathTraffic());
         footPathDelay = new WaitForSeconds(DelayForFootPathTraffic);
+        StartCoroutine(ManageFootPathTraffic());
     }
 
     private void Update()

@@ -366,27 +366,19 @@ public class MainMenus : MonoBehaviour
         }
     }
 
-    public void MusicOnOffBTN(bool isToggleRequrired)
+    public void MusicOnOffBTN(bool isToggleRequired)
     {
         SoundManager.Instance.PlaySound(0);
         // With no toggle the button shows the current state.
-        int vol = isToggleRequrired ? SoundManager.Instance.ToggleMusicVolum() : SoundManager.Instance.MusicVolum;
-        if (vol >= 0) {
-            musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[vol];
-        } else {
-            musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[vol];
-        }
+        int vol = isToggleRequired ? SoundManager.Instance.ToggleMusicVolum() : SoundManager.Instance.MusicVolum;
+        musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[vol];
     }
 
-    public void SoundOnOffBTN(bool isToggleRequrired)
+    public void SoundOnOffBTN(bool isToggleRequired)
     {
         SoundManager.Instance.PlaySound(0);
-        int vol = isToggleRequrired ? SoundManager.Instance.ToggleSoundVolum() : SoundManager.Instance.SoundVolum;
-        if (vol >= 0) {
-            soundBTN.GetComponent<Image>().sprite = soundOfOnSprites[vol];
-        } else {
-            soundBTN.GetComponent<Image>().sprite = soundOfOnSprites[vol];
-        }
+        int vol = isToggleRequired ? SoundManager.Instance.ToggleSoundVolum() : SoundManager.Instance.SoundVolum;
+        soundBTN.GetComponent<Image>().sprite = soundOfOnSprites[vol];
     }
 
     public void ChangeVehicleControls(int controlID)

@@ -60,7 +60,7 @@ public class MainMenus : MonoBehaviour
     void Start()
     {
         StartCoroutine(LoadingScreen());
-        SecondEnv.gameObject.SetActive(false);
+        SecondEnv.SetActive(false);
         mainMenu.SetActive(true);
         adsManager = FindObjectOfType<AdsCallingManager>();
         // Saved progress is loaded from PlayerPrefs only once per app run; on later returns to
@@ -75,7 +75,7 @@ public class MainMenus : MonoBehaviour
             // status GameContants gives it. A missing key reads as 0, meaning locked.
             for (int i = 1; i < 4; i++)
             {
-                GameContants.UnlockedVehiclesStatus[i] = (PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.UNLOCK_VEHICLE + i, 0) == 0) ? false : true;
+                GameContants.UnlockedVehiclesStatus[i] = PlayerPrefs.GetInt("" + GameContants.PlayPrefNames.UNLOCK_VEHICLE + i, 0) != 0;
             }
 
             Debug.Log("CL:" + GameContants.UnlockedLevel);
@@ -85,7 +85,6 @@ public class MainMenus : MonoBehaviour
 
             PlayerPrefs.Save();
         }
-        else { }
         cointInHandTxt.text = "" + GameContants.coinsInHand;
 
         // The level browser opens on the highest unlocked level, which also indexes levelSprites,
@@ -130,12 +129,12 @@ public class MainMenus : MonoBehaviour
        
         mainMenu.SetActive(false);
         ModeSelection();
-        WheatherSetting.gameObject.SetActive(false);
+        WheatherSetting.SetActive(false);
 
     }
     public void ModeSelection()
     {
-        SecondEnv.gameObject.SetActive(true);
+        SecondEnv.SetActive(true);
         careerMode.SetActive(true);
         freeMode.SetActive(true);
        
@@ -143,15 +142,15 @@ public class MainMenus : MonoBehaviour
     public void CarrierMode()
     {
         PlayerPrefs.SetInt("Mode", 0); 
-        WheatherSetting.gameObject.SetActive(true);
-        EnviornmentSelectionBG.gameObject.SetActive(false);
+        WheatherSetting.SetActive(true);
+        EnviornmentSelectionBG.SetActive(false);
 
     }
     public void FreeMode()
     {
-        EnviornmentSelectionBG.gameObject.SetActive(false);
+        EnviornmentSelectionBG.SetActive(false);
         PlayerPrefs.SetInt("Mode", 1);
-        WheatherSetting.gameObject.SetActive(true);
+        WheatherSetting.SetActive(true);
     }
     public void NextLevel()
     {
@@ -305,7 +304,7 @@ public class MainMenus : MonoBehaviour
             mainMenu.SetActive(true);
             SecondEnv.SetActive(false);
             Debug.Log("isFalse" + SecondEnv);
-            EnviornmentSelectionBG.gameObject.SetActive(true);
+            EnviornmentSelectionBG.SetActive(true);
 
         }
      
@@ -451,7 +450,7 @@ public class MainMenus : MonoBehaviour
         if (PlayerPrefs.GetInt("Mode") == 0)
         {
 
-            levelSelectionMenu.gameObject.SetActive(true);
+            levelSelectionMenu.SetActive(true);
         }
         else
         {

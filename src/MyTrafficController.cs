@@ -14,10 +14,9 @@ public class MyTrafficController : MonoBehaviour {
 
     private WaitForSeconds footPathDelay;
 
-    private Vector3 trafficDumyPath = new Vector3(0, 0, 0);
-    private Vector3 pathPos; 
+    private Vector3 pathHeading; 
 
-    private WaitForSeconds tempDelay = new WaitForSeconds(.15f);
+    private WaitForSeconds moveDelay = new WaitForSeconds(.15f);
 
     void Start()
     {
@@ -29,7 +28,7 @@ public class MyTrafficController : MonoBehaviour {
     IEnumerator ManageFootPathTraffic()
     {
         // Heading given to moved walkers: the player's yaw plus 75 degrees.
-        pathPos = new Vector3(0, (currentVehicle.localEulerAngles.y + 75), 0);
+        pathHeading = new Vector3(0, (currentVehicle.localEulerAngles.y + 75), 0);
         foreach (Transform traffic in transform)
         {
             if (Vector3.Distance(traffic.position, currentVehicle.position) > distanceBWFootPathTrafficAndVehicle)
@@ -65,13 +64,13 @@ public class MyTrafficController : MonoBehaviour {
 
                 if (traffic.position.y > 0)
                 {
-                        traffic.localEulerAngles = pathPos;
+                        traffic.localEulerAngles = pathHeading;
                         traffic.GetComponent<UnityEngine.AI.NavMeshAgent>().SetDestination(traffic.GetChild(0).position);
                 }
                 
                 // Spreads the moves out, 0.15 s apart, instead of moving every walker in one
                 // frame.
-                yield return tempDelay;
+                yield return moveDelay;
             }
         
         }

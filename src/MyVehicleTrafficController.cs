@@ -12,16 +12,14 @@ public class MyVehicleTrafficController : MonoBehaviour
     public float DelayForFootPathTraffic = 5f;
     public float distanceBWFootPathTrafficAndVehicle = 20f;
 
-    private WaitForSeconds footPathDelay;
+    private WaitForSeconds trafficDelay;
 
-    private Vector3 trafficDumyPath = new Vector3(0, 0, 0);
-
-    private WaitForSeconds tempDelay = new WaitForSeconds(.15f);
+    private WaitForSeconds moveDelay = new WaitForSeconds(.15f);
 
     void Start()
     {
-        footPathDelay = new WaitForSeconds(DelayForFootPathTraffic);
-        StartCoroutine(ManageFootPathTraffic());
+        trafficDelay = new WaitForSeconds(DelayForFootPathTraffic);
+        StartCoroutine(ManageVehicleTraffic());
     }
 
     private void Update()
@@ -29,7 +27,7 @@ public class MyVehicleTrafficController : MonoBehaviour
         
     }
 
-    IEnumerator ManageFootPathTraffic()
+    IEnumerator ManageVehicleTraffic()
     {
 
         foreach (Transform traffic in transform)
@@ -75,15 +73,15 @@ public class MyVehicleTrafficController : MonoBehaviour
                     traffic.LookAt(traffic.GetChild(0));
                 }
 
-                yield return tempDelay;
+                yield return moveDelay;
             }
            
         }
 
-        yield return footPathDelay;
+        yield return trafficDelay;
         // The next pass starts only after the current one ends, so there are never two passes at
         // once.
-        StartCoroutine(ManageFootPathTraffic());
+        StartCoroutine(ManageVehicleTraffic());
     }
 
     private void LateUpdate()

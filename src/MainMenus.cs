@@ -369,14 +369,14 @@ public class MainMenus : MonoBehaviour
     {
         SoundManager.Instance.PlaySound(0);
         // With no toggle the button shows the current state.
-        int vol = isToggleRequired ? SoundManager.Instance.ToggleMusicVolum() : SoundManager.Instance.MusicVolum;
+        int vol = isToggleRequired ? SoundManager.Instance.ToggleMusicVolume() : SoundManager.Instance.MusicVolume;
         musicBTN.GetComponent<Image>().sprite = musicOfOnSprites[vol];
     }
 
     public void SoundOnOffBTN(bool isToggleRequired)
     {
         SoundManager.Instance.PlaySound(0);
-        int vol = isToggleRequired ? SoundManager.Instance.ToggleSoundVolum() : SoundManager.Instance.SoundVolum;
+        int vol = isToggleRequired ? SoundManager.Instance.ToggleSoundVolume() : SoundManager.Instance.SoundVolume;
         soundBTN.GetComponent<Image>().sprite = soundOfOnSprites[vol];
     }
 

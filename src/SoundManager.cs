@@ -18,8 +18,8 @@ public class SoundManager : MonoBehaviour
         Instance = this;
     }
 
-    public int MusicVolum { get { return (int)musicSource.volume; } }
-    public int SoundVolum { get { return (int)soundSource.volume; } }
+    public int MusicVolume { get { return (int)musicSource.volume; } }
+    public int SoundVolume { get { return (int)soundSource.volume; } }
 
     public void PlayMusic(int i)
     {
@@ -33,15 +33,15 @@ public class SoundManager : MonoBehaviour
         soundSource.PlayOneShot(soundClips[i]);
     }
 
-    public int ToggleMusicVolum()
+    public int ToggleMusicVolume()
     {
-        musicSource.volume = 1 - MusicVolum;
-        return MusicVolum;
+        musicSource.volume = 1 - MusicVolume;
+        return MusicVolume;
     }
 
-    public int ToggleSoundVolum()
+    public int ToggleSoundVolume()
     {
-        soundSource.volume = 1 - SoundVolum;
-        return SoundVolum;
+        soundSource.volume = 1 - SoundVolume;
+        return SoundVolume;
     }
 }
